@@ -101,10 +101,11 @@ namespace PerPixelCollision_DORROREN
         protected override void Initialize()
         {
             Window.Title = "Space Invaders Chaotic version";
-            anchoPantalla = Window.ClientBounds.Width;
             vidasPrev = vidas;
 
             base.Initialize();
+            // The window only takes its preferred size inside base.Initialize(), so it is read after.
+            anchoPantalla = Window.ClientBounds.Width;
         }
 
         /// <summary>
