@@ -668,9 +668,11 @@ namespace PerPixelCollision_DORROREN
                                     if ((indice >= 0) && (indice < dataB.Length))
                                     {
                                         // Clearing alpha makes the pixel transparent, so later
-                                        // per-pixel tests pass through it. Draw also stops showing
-                                        // it once SetData uploads the array.
-                                        dataB[indice].A = 0;
+                                        // per-pixel tests pass through it. The colour is cleared
+                                        // too: with premultiplied alpha a pixel with A = 0 but its
+                                        // colour left is still added on screen, so only then does
+                                        // Draw stop showing it once SetData uploads the array.
+                                        dataB[indice] = Color.Transparent;
                                     }
                                     ua++;
                                 }

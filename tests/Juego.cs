@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -49,9 +50,54 @@ namespace PerPixelCollision_DORROREN.Tests
         }
     }
 
+    /// <summary>
+    /// Componente que hace que cada Draw de Game1 dibuje en una textura y la lee al final de ese
+    /// Draw (base.Draw dibuja los componentes), antes de presentarla.
+    /// </summary>
+    public class Camara : DrawableGameComponent
+    {
+        RenderTarget2D destino;
+        Color[] pixeles = new Color[1280 * 720];
+
+        public Camara(Game game) : base(game) { }
+        public override void Update(GameTime gameTime)
+        {
+            if (destino == null) destino = new RenderTarget2D(GraphicsDevice, 1280, 720);
+            GraphicsDevice.SetRenderTarget(destino);
+        }
+        public override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.SetRenderTarget(null);
+            destino.GetData(pixeles);
+        }
+        public Color Pixel(float x, float y)
+        {
+            return pixeles[(int)x + (int)y * 1280];
+        }
+        /// <summary>Cuántos píxeles de la zona cumplen la condición.</summary>
+        public int Contar(Func<Color, bool> condicion, int x, int y, int ancho, int alto)
+        {
+            int cuenta = 0;
+            for (int fila = y; fila < y + alto; fila++)
+                for (int columna = x; columna < x + ancho; columna++)
+                    if (condicion(pixeles[columna + fila * 1280])) cuenta++;
+            return cuenta;
+        }
+        /// <summary>Píxeles del texto rojo que Draw escribe en la zona.</summary>
+        public int Rojos(int x, int y, int ancho, int alto)
+        {
+            return Contar(c => c.R > 200 && c.G < 50, x, y, ancho, alto);
+        }
+    }
+
     public class Juego : IDisposable
     {
+        // Colores de las texturas de relleno de src/Content
+        public static readonly Color Tanque = new Color(48, 192, 48);
+        public static readonly Color Fondo = Color.DarkBlue;
+
         public Game1 Game;
+        public Camara Camara;
         public Dictionary<string, Reloj> Relojes = new Dictionary<string, Reloj>();
 
         public Juego()
@@ -67,6 +113,8 @@ namespace PerPixelCollision_DORROREN.Tests
                 Relojes[nombre] = new Reloj();
                 Campo<System.Timers.Timer>(nombre).SynchronizingObject = Relojes[nombre];
             }
+            Camara = new Camara(Game);
+            Game.Components.Add(Camara);
             Teclas();
             Game.RunOneFrame();
         }
@@ -89,6 +137,18 @@ namespace PerPixelCollision_DORROREN.Tests
         public List<cCasa> Casas { get { return Campo<List<cCasa>>("listCasas"); } }
         public List<cMisil> Misiles { get { return Campo<List<cMisil>>("playerMisil"); } }
         public List<cMisil> Rayos { get { return Campo<List<cMisil>>("marcianoMisil"); } }
+        public bool Pausa { get { return Campo<bool>("pausa"); } }
+        public int Vidas { get { return Campo<int>("vidas"); } }
+        public int Puntuacion { get { return Campo<int>("puntuacion"); } }
+
+        /// <summary>Un rayo que suelta un marciano cuando suena su temporizador, puesto en (x, y).</summary>
+        public cMisil Rayo(float x, float y)
+        {
+            Relojes["tiempoMarcianoMisil"].Disparar();
+            cMisil rayo = Rayos[Rayos.Count - 1];
+            rayo.Posicion = new Vector2(x, y);
+            return rayo;
+        }
 
         /// <summary>Un Update y un Draw con estas teclas pulsadas, como las deja el bucle de SDL.</summary>
         public void Paso(params Keys[] teclas)
