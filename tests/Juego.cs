@@ -108,6 +108,8 @@ namespace PerPixelCollision_DORROREN.Tests
             cMarciano.VelocidadMarciano = 100;
             cMarciano.DisparoAleatorio = new Vector2(100, 200);
             Game = new Game1();
+            // Con paso fijo, RunOneFrame daría varios Update para ponerse al día tras una espera
+            Game.IsFixedTimeStep = false;
             foreach (string nombre in new[] { "tiempoAnimacionMarcianos", "tiempoFramesAnimacion", "tiempoPlayerMisil", "tiempoMarcianoMisil", "tiempoMuerto", "tiempoPausa" })
             {
                 Relojes[nombre] = new Reloj();
@@ -154,8 +156,6 @@ namespace PerPixelCollision_DORROREN.Tests
         public void Paso(params Keys[] teclas)
         {
             Teclas(teclas);
-            // Sin el tiempo acumulado desde el paso anterior, el paso fijo da un solo Update
-            Game.ResetElapsedTime();
             Game.RunOneFrame();
         }
         static void Teclas(params Keys[] teclas)
