@@ -83,6 +83,11 @@ namespace PerPixelCollision_DORROREN.Tests
                     if (condicion(pixeles[columna + fila * 1280])) cuenta++;
             return cuenta;
         }
+        /// <summary>Píxeles de los tanques pequeños que Draw pone por cada vida, arriba a la derecha.</summary>
+        public int PixelesDeLasVidas()
+        {
+            return Contar(c => c == Juego.Tanque, 1000, 0, 280, 60);
+        }
         /// <summary>Píxeles del texto rojo que Draw escribe en la zona.</summary>
         public int Rojos(int x, int y, int ancho, int alto)
         {
@@ -124,10 +129,6 @@ namespace PerPixelCollision_DORROREN.Tests
         public T Campo<T>(string nombre)
         {
             return (T)Buscar(nombre).GetValue(Game);
-        }
-        public void Poner(string nombre, object valor)
-        {
-            Buscar(nombre).SetValue(Game, valor);
         }
         static FieldInfo Buscar(string nombre)
         {

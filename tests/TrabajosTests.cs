@@ -39,7 +39,7 @@ namespace PerPixelCollision_DORROREN.Tests
                 // La línea de puntos, LIBES: y un tanque pequeño por vida
                 Assert.True(juego.Camara.Contar(c => c.R > 200 && c.G > 150, 20, 20, 500, 40) > 0);
                 Assert.True(juego.Camara.Contar(c => c.R > 200 && c.G > 150, 932, 20, 140, 40) > 0);
-                Assert.Equal(3 * 52 * 32, juego.Camara.Contar(c => c == Juego.Tanque, 1000, 0, 280, 60));
+                Assert.Equal(3 * 52 * 32, juego.Camara.PixelesDeLasVidas());
             }
         }
 
@@ -211,7 +211,7 @@ namespace PerPixelCollision_DORROREN.Tests
                 Assert.Equal(2, juego.Vidas);
                 Assert.Equal(1, juego.Puntuacion);
                 Assert.True(juego.Pausa);
-                Assert.Equal(2 * 52 * 32, juego.Camara.Contar(c => c == Juego.Tanque, 1000, 0, 280, 60));
+                Assert.Equal(2 * 52 * 32, juego.Camara.PixelesDeLasVidas());
                 // Desde el Draw siguiente, MUERE!!!! en el centro, más corto que el texto de la pausa
                 juego.Paso();
                 Assert.True(juego.Camara.Rojos(426, 360, 150, 40) > 0);
@@ -235,7 +235,7 @@ namespace PerPixelCollision_DORROREN.Tests
                 Assert.Equal(0, juego.Vidas);
                 Assert.True(juego.Pausa);
                 Assert.True(juego.Camara.Rojos(442, 434, 600, 150) > 0);
-                Assert.Equal(0, juego.Camara.Contar(c => c == Juego.Tanque, 1000, 0, 280, 60));
+                Assert.Equal(0, juego.Camara.PixelesDeLasVidas());
 
                 juego.Relojes["tiempoMuerto"].Disparar();
                 juego.Paso();
