@@ -268,18 +268,22 @@ namespace PerPixelCollision_DORROREN
                     playerMisil[contador].Velocidad = 10;
                     playerMisil[contador].Posicion = new Vector2(playerMisil[contador].Posicion.X, playerMisil[contador].Posicion.Y - playerMisil[contador].Velocidad);
                     // A missile is dropped once it is fully above the screen, that is, its top is
-                    // higher than its own height above 0.
+                    // higher than its own height above 0. The index steps back so the next missile,
+                    // now at this index, still moves this update.
                     if (playerMisil[contador].Posicion.Y < -playerMisil[contador].Textura.Height)
-                        playerMisil.RemoveAt(contador);
+                        playerMisil.RemoveAt(contador--);
                  
                 }
                 totalMisiles = playerMisil.Count;
 
+                // disparosEnemigos adds rays from a timer thread, so every use of marcianoMisil
+                // holds its lock.
+                lock (marcianoMisil)
                 for (int contador2 = 0; contador2 < (marcianoMisil.Count); contador2++)
                 {
                     marcianoMisil[contador2].Posicion = new Vector2(marcianoMisil[contador2].Posicion.X, marcianoMisil[contador2].Posicion.Y + marcianoMisil[contador2].Velocidad);
                     if (marcianoMisil[contador2].Posicion.Y > (Window.ClientBounds.Height))
-                        marcianoMisil.RemoveAt(contador2);
+                        marcianoMisil.RemoveAt(contador2--);
                 }
 
                 colisionMarcianosMisil_Player();
@@ -333,6 +337,9 @@ namespace PerPixelCollision_DORROREN
         /// </summary>
         public void animarMarcianos(object source, ElapsedEventArgs e)
         {
+            // At a short interval a tick can start before the last one ends; the lock makes them
+            // take turns so FilaAnimacion steps once per tick.
+            lock (marcianos)
             if (!pausa)
             {
                 bool cambioSentidoFila = false;
@@ -416,6 +423,8 @@ namespace PerPixelCollision_DORROREN
         {
             disparoEnemigo = true;
             int seleccionado = random.Next(0, 45);
+            // The ray is added and set up under the lock that Update and Draw take to read the list.
+            lock (marcianoMisil)
             if (marcianos[seleccionado].Vivo)
             {
                 marcianoMisil.Add(new cMisil());
@@ -459,6 +468,7 @@ namespace PerPixelCollision_DORROREN
         public void colisionMarcianosMisil_Player()
         {
             Rectangle marcianoMisilRectangle, casasRectangle;
+            lock (marcianoMisil)
             for (int contador = 0; contador < marcianoMisil.Count; contador++)
             {
                 if (marcianoMisil[contador].Vivo)
@@ -494,6 +504,7 @@ namespace PerPixelCollision_DORROREN
         public void colisionPlayerMisil_Player()
         {
             Rectangle marcianoMisilRectangle, playerRectangle;
+            lock (marcianoMisil)
             for (int contador = 0; contador < marcianoMisil.Count; contador++)
             {
                 if (marcianoMisil[contador].Vivo)
@@ -725,6 +736,7 @@ namespace PerPixelCollision_DORROREN
                 if (playerMisil[contador].Vivo)
                     spriteBatch.Draw(playerMisil[contador].Textura, playerMisil[contador].Posicion, Color.White);
             }
+            lock (marcianoMisil)
             for (int contador = 0; contador < (marcianoMisil.Count); contador++)
             {
                 if (marcianoMisil[contador].Vivo)
