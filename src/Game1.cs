@@ -65,11 +65,11 @@ namespace PerPixelCollision_DORROREN
         bool dispararMisilok = true;
         bool pausa = false;
         bool pausaListo = true;
-        bool pausaMano = false;
+        bool pausaMuerte = false;
         public bool disparoEnemigo = true;
         bool destruirOk = false;
 
-        public float SentidoAnimacion;
+        public float PosicionDelantera;
 
         Vector4 intersectRectangle;
 
@@ -125,10 +125,10 @@ namespace PerPixelCollision_DORROREN
             lugar.Y = Window.ClientBounds.Height - (texturaPlayer1.Height);
             player_1 = new cPlayer(texturaPlayer1, lugar, 3, 3);
 
-            Texture2D texturaMarciano1 = Content.Load<Texture2D>("marciano_1_2");
-            texturaPlayer1 = Content.Load<Texture2D>("marciano_1");
+            Texture2D texturaMarciano2 = Content.Load<Texture2D>("marciano_1_2");
+            Texture2D texturaMarciano = Content.Load<Texture2D>("marciano_1");
 
-            cMarciano.DimensionesTextura = new Vector2((float)texturaPlayer1.Width, (float)texturaPlayer1.Height);
+            cMarciano.DimensionesTextura = new Vector2((float)texturaMarciano.Width, (float)texturaMarciano.Height);
             Vector2 separacion = cMarciano.Separacion;
             int indice = 0;
             for (int contador = 0; contador < 5; contador++)
@@ -137,17 +137,17 @@ namespace PerPixelCollision_DORROREN
                 // 4 the third. Each alien gets two textures for the two animation frames.
                 if ((contador == 1) || (contador == 2))
                 {
-                    texturaPlayer1 = Content.Load<Texture2D>("marciano_2");
-                    texturaMarciano1 = Content.Load<Texture2D>("marciano_2_2");
+                    texturaMarciano = Content.Load<Texture2D>("marciano_2");
+                    texturaMarciano2 = Content.Load<Texture2D>("marciano_2_2");
                 }
                 if ((contador == 3) || (contador == 4))
                 {
-                    texturaPlayer1 = Content.Load<Texture2D>("marciano_3");
-                    texturaMarciano1 = Content.Load<Texture2D>("marciano_3_2");
+                    texturaMarciano = Content.Load<Texture2D>("marciano_3");
+                    texturaMarciano2 = Content.Load<Texture2D>("marciano_3_2");
                 }
                 for (int contador2 = 0; contador2 < 11; contador2++)
                 {
-                    marcianos[indice] = new cMarciano(texturaPlayer1, texturaMarciano1, new Vector2(), 1);
+                    marcianos[indice] = new cMarciano(texturaMarciano, texturaMarciano2, new Vector2(), 1);
                     // Grid layout of 5 rows of 11 aliens, with Separacion between them. For
                     // example, with a 10-pixel gap and 40-pixel texture, column 2 sits at X = 10*3
                     // + 40*2 = 110. Rows start 45 pixels lower to leave room for the score line.
@@ -192,7 +192,7 @@ namespace PerPixelCollision_DORROREN
             tiempoMarcianoMisil.Elapsed += new ElapsedEventHandler(disparosEnemigos);
             tiempoMarcianoMisil.Start();
             tiempoMuerto.Interval = 2000;
-            tiempoMuerto.Elapsed += new ElapsedEventHandler(newgame);
+            tiempoMuerto.Elapsed += new ElapsedEventHandler(reanudarTrasMuerte);
 
             playerTextureData = new Color[player_1.Textura.Width * player_1.Textura.Height];
             player_1.Textura.GetData(playerTextureData);
@@ -286,9 +286,9 @@ namespace PerPixelCollision_DORROREN
                         marcianoMisil.RemoveAt(contador2--);
                 }
 
-                colisionMarcianosMisil_Player();
+                colisionMarcianosMisil_Casas();
                 colisionPlayerMisil_Marcianos();
-                colisionPlayerMisil_Player();
+                colisionMarcianosMisil_Player();
                 colisionMarcianos_Player();
 
                 if (disparoEnemigo)
@@ -317,7 +317,7 @@ namespace PerPixelCollision_DORROREN
         public void activarPausa(object source, ElapsedEventArgs e)
         {
             pausaListo = true;
-            pausaMano = false;
+            pausaMuerte = false;
             tiempoPausa.Stop();
         }
 
@@ -325,7 +325,7 @@ namespace PerPixelCollision_DORROREN
         /// Fired by tiempoMuerto 2 seconds after a life is lost. It undoes the pause set in Draw
         /// and stops, so it runs only once per death.
         /// </summary>
-        public void newgame(object source, ElapsedEventArgs e)
+        public void reanudarTrasMuerte(object source, ElapsedEventArgs e)
         {
             pausa = !pausa;
             tiempoMuerto.Stop();
@@ -372,7 +372,7 @@ namespace PerPixelCollision_DORROREN
                     marcianos[indice + contador].Posicion = lugar;
                     // Records the X of the leading alien, the rightmost when moving right and the
                     // leftmost when moving left. Row 1's value decides whether to reverse.
-                    if (((cMarciano.SentidoAnimacion == 'd') && (contador == 10)) || ((cMarciano.SentidoAnimacion == 'i') && (contador == 0))) SentidoAnimacion = lugar.X;
+                    if (((cMarciano.SentidoAnimacion == 'd') && (contador == 10)) || ((cMarciano.SentidoAnimacion == 'i') && (contador == 0))) PosicionDelantera = lugar.X;
                 }
 
                 // Only the top row, handled last in each sweep, checks the edges. A reversal
@@ -380,9 +380,9 @@ namespace PerPixelCollision_DORROREN
                 // falls below 20.
                 if (cMarciano.FilaAnimacion == 1)
                 {
-                    if (SentidoAnimacion <= cMarciano.Separacion.X) cMarciano.SentidoAnimacion = 'd';
-                    if (SentidoAnimacion >= (anchoPantalla - cMarciano.Separacion.X - cMarciano.DimensionesTextura.X)) cMarciano.SentidoAnimacion = 'i';
-                    if ((SentidoAnimacion <= cMarciano.Separacion.X) || (SentidoAnimacion >= (anchoPantalla - cMarciano.Separacion.X - cMarciano.DimensionesTextura.X)))
+                    if (PosicionDelantera <= cMarciano.Separacion.X) cMarciano.SentidoAnimacion = 'd';
+                    if (PosicionDelantera >= (anchoPantalla - cMarciano.Separacion.X - cMarciano.DimensionesTextura.X)) cMarciano.SentidoAnimacion = 'i';
+                    if ((PosicionDelantera <= cMarciano.Separacion.X) || (PosicionDelantera >= (anchoPantalla - cMarciano.Separacion.X - cMarciano.DimensionesTextura.X)))
                     {
                         CambioSentidoCount = 1;
                         if (cMarciano.VelocidadMarciano >= 20) cMarciano.VelocidadMarciano -= 15;
@@ -436,7 +436,7 @@ namespace PerPixelCollision_DORROREN
 
         public void colisionPlayerMisil_Marcianos()
         {
-            Rectangle playerMisilRectangle, mariannosRectangle;
+            Rectangle playerMisilRectangle, marcianosRectangle;
             for (int contador = 0; contador < playerMisil.Count; contador++)
             {
                 if (playerMisil[contador].Vivo)
@@ -446,9 +446,9 @@ namespace PerPixelCollision_DORROREN
                         if (marcianos[contador2].Vivo)
                         {
                             playerMisilRectangle = new Rectangle((int)playerMisil[contador].Posicion.X, (int)playerMisil[contador].Posicion.Y, playerMisil[contador].Textura.Width, playerMisil[contador].Textura.Height);
-                            mariannosRectangle = new Rectangle((int)marcianos[contador2].Posicion.X, (int)marcianos[contador2].Posicion.Y, marcianos[contador2].Textura.Width, marcianos[contador2].Textura.Height);
+                            marcianosRectangle = new Rectangle((int)marcianos[contador2].Posicion.X, (int)marcianos[contador2].Posicion.Y, marcianos[contador2].Textura.Width, marcianos[contador2].Textura.Height);
                             destruirOk = false;
-                            if (IntersectPixels(playerMisilRectangle, misilTextureData, mariannosRectangle, marcianoTextureData))
+                            if (IntersectPixels(playerMisilRectangle, misilTextureData, marcianosRectangle, marcianoTextureData))
                             {
                                 // Each hit kills one alien and spends the missile. break moves on
                                 // to the next missile, so one missile never scores twice.
@@ -465,7 +465,7 @@ namespace PerPixelCollision_DORROREN
             }
         }
 
-        public void colisionMarcianosMisil_Player()
+        public void colisionMarcianosMisil_Casas()
         {
             Rectangle marcianoMisilRectangle, casasRectangle;
             lock (marcianoMisil)
@@ -501,7 +501,7 @@ namespace PerPixelCollision_DORROREN
             }
         }
 
-        public void colisionPlayerMisil_Player()
+        public void colisionMarcianosMisil_Player()
         {
             Rectangle marcianoMisilRectangle, playerRectangle;
             lock (marcianoMisil)
@@ -568,7 +568,7 @@ namespace PerPixelCollision_DORROREN
             int right = (int)Math.Min(rectangleA.Right, rectangleB.Right);
 
 
-            int width = 0;
+            int desplazamiento = 0;
 
             // The overlap is stored as top, bottom, left and right in X, Y, W and Z, not as a
             // position and size. The loops below read it back in that order.
@@ -580,7 +580,7 @@ namespace PerPixelCollision_DORROREN
             int ua;
             Color colorA;
             Color colorB;
-            int columnas;
+            int indiceImpacto;
             for (int y = (int)intersectRectangle.X; y < (int)intersectRectangle.Y; y++)
             {
                 for (int x = (int)intersectRectangle.W; x < (int)intersectRectangle.Z; x++)
@@ -595,14 +595,14 @@ namespace PerPixelCollision_DORROREN
                     // the bounding boxes never register a hit.
                     if (colorA.A != 0 && colorB.A != 0)
                     {
-                        // Only colisionMarcianosMisil_Player sets this flag, so only shields are
+                        // Only colisionMarcianosMisil_Casas sets this flag, so only shields are
                         // eroded. Every other collision check clears it before calling, so dataB
                         // is written back only for a shield's pixel data.
                         if (destruirOk)
                         {
                             // Index of the hit pixel within the shield texture. The 17 patterns
                             // below punch holes relative to it.
-                            columnas = (x - rectangleB.Left) + (y - rectangleB.Top) * rectangleB.Width;
+                            indiceImpacto = (x - rectangleB.Left) + (y - rectangleB.Top) * rectangleB.Width;
                             // Each of the 17 patterns makes 10 passes. Patterns 0 to 7 clear
                             // pixels on the same row, left or right of the hit, some at a random
                             // offset of 0 to 9. Patterns 8 to 16 step ua rows down or up, so the
@@ -612,63 +612,63 @@ namespace PerPixelCollision_DORROREN
                                 ua = 0;
                                 for (int contador2 = 0; contador2 < 10; contador2++)
                                 {
-                                    width = random.Next(0, 10);
+                                    desplazamiento = random.Next(0, 10);
                                     switch (contador)
                                     {
                                         case 0:
-                                            indice = columnas - width;
+                                            indice = indiceImpacto - desplazamiento;
                                             break;
                                         case 1:
-                                            indice = columnas - 1;
+                                            indice = indiceImpacto - 1;
                                             break;
                                         case 2:
-                                            indice = columnas - 2;
+                                            indice = indiceImpacto - 2;
                                             break;
                                         case 3:
-                                            indice = columnas - 3;
+                                            indice = indiceImpacto - 3;
                                             break;
                                         case 4:
-                                            indice = columnas + width;
+                                            indice = indiceImpacto + desplazamiento;
                                             break;
                                         case 5:
-                                            indice = columnas + 1;
+                                            indice = indiceImpacto + 1;
                                             break;
                                         case 6:
-                                            indice = columnas + 2;
+                                            indice = indiceImpacto + 2;
                                             break;
                                         case 7:
-                                            indice = columnas + 3;
+                                            indice = indiceImpacto + 3;
                                             break;
                                         case 8:
                                             // These patterns use texturaCasa.Width as the row
                                             // stride. After LoadContent it refers to the last
                                             // shield texture loaded, so all shields are assumed to
                                             // share that width.
-                                            indice = columnas + texturaCasa.Width * ua;
+                                            indice = indiceImpacto + texturaCasa.Width * ua;
                                             break;
                                         case 9:
-                                            indice = columnas + texturaCasa.Width * ua - 1;
+                                            indice = indiceImpacto + texturaCasa.Width * ua - 1;
                                             break;
                                         case 10:
-                                            indice = columnas + texturaCasa.Width * ua - 2;
+                                            indice = indiceImpacto + texturaCasa.Width * ua - 2;
                                             break;
                                         case 11:
-                                            indice = columnas + texturaCasa.Width * ua + 1;
+                                            indice = indiceImpacto + texturaCasa.Width * ua + 1;
                                             break;
                                         case 12:
-                                            indice = columnas + texturaCasa.Width * ua + 2;
+                                            indice = indiceImpacto + texturaCasa.Width * ua + 2;
                                             break;
                                         case 13:
-                                            indice = columnas + texturaCasa.Width * ua - width;
+                                            indice = indiceImpacto + texturaCasa.Width * ua - desplazamiento;
                                             break;
                                         case 14:
-                                            indice = columnas + texturaCasa.Width * ua + width;
+                                            indice = indiceImpacto + texturaCasa.Width * ua + desplazamiento;
                                             break;
                                         case 15:
-                                            indice = columnas - texturaCasa.Width * ua - width;
+                                            indice = indiceImpacto - texturaCasa.Width * ua - desplazamiento;
                                             break;
                                         case 16:
-                                            indice = columnas - texturaCasa.Width * ua + width;
+                                            indice = indiceImpacto - texturaCasa.Width * ua + desplazamiento;
                                             break;
 
 
@@ -755,7 +755,7 @@ namespace PerPixelCollision_DORROREN
             
             if (pausa)
             {
-                if (!pausaMano)
+                if (!pausaMuerte)
                 {
                     spriteBatch.DrawString(fuenteLucida, "QUIETECICooooOOOOO!!!", new Vector2(Window.ClientBounds.Width / 3, Window.ClientBounds.Height / 2), Color.Black, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
                     spriteBatch.DrawString(fuenteLucida, "QUIETECICooooOOOOO!!!", new Vector2(Window.ClientBounds.Width / 3 + 2, Window.ClientBounds.Height / 2 + 2), Color.Red, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
@@ -772,7 +772,7 @@ namespace PerPixelCollision_DORROREN
             {
                 vidasPrev = vidas;
                 pausa = !pausa;
-                pausaMano = true;
+                pausaMuerte = true;
                 tiempoMuerto.Start();
             }
             // With no lives left, the game is forced into pause every frame, so the game-over text
