@@ -71,7 +71,6 @@ namespace PerPixelCollision_DORROREN
 
         public float PosicionDelantera;
 
-        Vector4 intersectRectangle;
 
         int indiceCasa;
         int vidasPrev;
@@ -128,8 +127,7 @@ namespace PerPixelCollision_DORROREN
             Texture2D texturaMarciano2 = Content.Load<Texture2D>("marciano_1_2");
             Texture2D texturaMarciano = Content.Load<Texture2D>("marciano_1");
 
-            cMarciano.DimensionesTextura = new Vector2((float)texturaMarciano.Width, (float)texturaMarciano.Height);
-            Vector2 separacion = cMarciano.Separacion;
+            cMarciano.DimensionesTextura = new Vector2(texturaMarciano.Width, texturaMarciano.Height);
             int indice = 0;
             for (int contador = 0; contador < 5; contador++)
             {
@@ -176,7 +174,7 @@ namespace PerPixelCollision_DORROREN
 
 
 
-            tiempoAnimacionMarcianos.Interval = (double)cMarciano.VelocidadMarciano;
+            tiempoAnimacionMarcianos.Interval = cMarciano.VelocidadMarciano;
             tiempoAnimacionMarcianos.Elapsed += new ElapsedEventHandler(animarMarcianos);
             tiempoAnimacionMarcianos.Start();
             tiempoPlayerMisil.Interval = 750;
@@ -188,7 +186,7 @@ namespace PerPixelCollision_DORROREN
             tiempoFramesAnimacion.Start();
             // First enemy shot delay, random between the X and Y of DisparoAleatorio in
             // milliseconds.
-            tiempoMarcianoMisil.Interval = (double)random.Next((int)cMarciano.DisparoAleatorio.X, (int)cMarciano.DisparoAleatorio.Y);
+            tiempoMarcianoMisil.Interval = random.Next((int)cMarciano.DisparoAleatorio.X, (int)cMarciano.DisparoAleatorio.Y);
             tiempoMarcianoMisil.Elapsed += new ElapsedEventHandler(disparosEnemigos);
             tiempoMarcianoMisil.Start();
             tiempoMuerto.Interval = 2000;
@@ -304,7 +302,7 @@ namespace PerPixelCollision_DORROREN
                     }
                     // The next enemy shot comes after a random time between the two
                     // DisparoAleatorio bounds. Random.Next excludes the upper bound.
-                    tiempoMarcianoMisil.Interval = (double)random.Next((int)cMarciano.DisparoAleatorio.X, (int)cMarciano.DisparoAleatorio.Y);
+                    tiempoMarcianoMisil.Interval = random.Next((int)cMarciano.DisparoAleatorio.X, (int)cMarciano.DisparoAleatorio.Y);
                 }
             }
 
@@ -386,7 +384,7 @@ namespace PerPixelCollision_DORROREN
                     {
                         CambioSentidoCount = 1;
                         if (cMarciano.VelocidadMarciano >= 20) cMarciano.VelocidadMarciano -= 15;
-                        tiempoAnimacionMarcianos.Interval = (double)cMarciano.VelocidadMarciano;
+                        tiempoAnimacionMarcianos.Interval = cMarciano.VelocidadMarciano;
                     }
                 }
 
@@ -562,28 +560,21 @@ namespace PerPixelCollision_DORROREN
             // The overlap is the larger top and left edge and the smaller bottom and right edge.
             // If the rectangles do not overlap, top is at least bottom or left is at least right,
             // the loops run zero times and the method returns false.
-            int top = (int)Math.Max(rectangleA.Top, rectangleB.Top);
-            int bottom = (int)Math.Min(rectangleA.Bottom, rectangleB.Bottom);
-            int left = (int)Math.Max(rectangleA.Left, rectangleB.Left);
-            int right = (int)Math.Min(rectangleA.Right, rectangleB.Right);
+            int top = Math.Max(rectangleA.Top, rectangleB.Top);
+            int bottom = Math.Min(rectangleA.Bottom, rectangleB.Bottom);
+            int left = Math.Max(rectangleA.Left, rectangleB.Left);
+            int right = Math.Min(rectangleA.Right, rectangleB.Right);
 
 
             int desplazamiento = 0;
 
-            // The overlap is stored as top, bottom, left and right in X, Y, W and Z, not as a
-            // position and size. The loops below read it back in that order.
-            intersectRectangle.X = (int)top;
-            intersectRectangle.Y = (int)bottom;
-            intersectRectangle.W = (int)left;
-            intersectRectangle.Z = (int)right;
             int indice = 0;
-            int ua;
             Color colorA;
             Color colorB;
             int indiceImpacto;
-            for (int y = (int)intersectRectangle.X; y < (int)intersectRectangle.Y; y++)
+            for (int y = top; y < bottom; y++)
             {
-                for (int x = (int)intersectRectangle.W; x < (int)intersectRectangle.Z; x++)
+                for (int x = left; x < right; x++)
                 {
                     // Converts screen coordinates into an index into each texture's row-major
                     // pixel array. For example, a screen pixel at (105, 62) in a 20-pixel-wide
@@ -605,11 +596,10 @@ namespace PerPixelCollision_DORROREN
                             indiceImpacto = (x - rectangleB.Left) + (y - rectangleB.Top) * rectangleB.Width;
                             // Each of the 17 patterns makes 10 passes. Patterns 0 to 7 clear
                             // pixels on the same row, left or right of the hit, some at a random
-                            // offset of 0 to 9. Patterns 8 to 16 step ua rows down or up, so the
-                            // crater reaches about 10 rows around the impact.
+                            // offset of 0 to 9. Patterns 8 to 16 go one row further down or up on each
+                            // pass, so the crater reaches about 10 rows around the impact.
                             for (int contador = 0; contador < 17; contador++)
                             {
-                                ua = 0;
                                 for (int contador2 = 0; contador2 < 10; contador2++)
                                 {
                                     desplazamiento = random.Next(0, 10);
@@ -644,31 +634,31 @@ namespace PerPixelCollision_DORROREN
                                             // stride. After LoadContent it refers to the last
                                             // shield texture loaded, so all shields are assumed to
                                             // share that width.
-                                            indice = indiceImpacto + texturaCasa.Width * ua;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2;
                                             break;
                                         case 9:
-                                            indice = indiceImpacto + texturaCasa.Width * ua - 1;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 - 1;
                                             break;
                                         case 10:
-                                            indice = indiceImpacto + texturaCasa.Width * ua - 2;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 - 2;
                                             break;
                                         case 11:
-                                            indice = indiceImpacto + texturaCasa.Width * ua + 1;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 + 1;
                                             break;
                                         case 12:
-                                            indice = indiceImpacto + texturaCasa.Width * ua + 2;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 + 2;
                                             break;
                                         case 13:
-                                            indice = indiceImpacto + texturaCasa.Width * ua - desplazamiento;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 - desplazamiento;
                                             break;
                                         case 14:
-                                            indice = indiceImpacto + texturaCasa.Width * ua + desplazamiento;
+                                            indice = indiceImpacto + texturaCasa.Width * contador2 + desplazamiento;
                                             break;
                                         case 15:
-                                            indice = indiceImpacto - texturaCasa.Width * ua - desplazamiento;
+                                            indice = indiceImpacto - texturaCasa.Width * contador2 - desplazamiento;
                                             break;
                                         case 16:
-                                            indice = indiceImpacto - texturaCasa.Width * ua + desplazamiento;
+                                            indice = indiceImpacto - texturaCasa.Width * contador2 + desplazamiento;
                                             break;
 
 
@@ -685,7 +675,6 @@ namespace PerPixelCollision_DORROREN
                                         // Draw stop showing it once SetData uploads the array.
                                         dataB[indice] = Color.Transparent;
                                     }
-                                    ua++;
                                 }
                             }
 

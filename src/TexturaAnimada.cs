@@ -72,7 +72,7 @@ namespace PerPixelCollision_DORROREN
             // Frame 2 of a 240-pixel strip with 4 frames starts at x = 60 * 2 = 120. Integer
             // division drops any remainder width on the right.
             Rectangle sourcerectangle = new Rectangle(FrameWidth * frame, 0, FrameWidth, myTexture.Height);
-            batch.Draw(myTexture, position, sourcerectangle, Color.White, 0, new Vector2(0, 0), 1.0f, SpriteEffects.None, 1.0f);
+            batch.Draw(myTexture, position, sourcerectangle, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
 
         }
     }

@@ -21,7 +21,7 @@ namespace PerPixelCollision_DORROREN
         /// <summary>
         /// Starts at the origin until code assigns a previous position.
         /// </summary>
-        Vector2 posicionPrev = new Vector2(0,0);
+        Vector2 posicionPrev = Vector2.Zero;
         int vida;
         bool vivo = true;
         const int poderDisparoCons = 1;

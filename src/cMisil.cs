@@ -51,9 +51,6 @@ namespace PerPixelCollision_DORROREN
         {
             Textura = textura;
             Posicion = posicion;
-            // Assigns the field to itself, so Velocidad stays 10. Vivo is not set here and stays
-            // false.
-            Velocidad = velocidad;
         }
         #endregion
     }
