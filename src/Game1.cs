@@ -71,7 +71,6 @@ namespace PerPixelCollision_DORROREN
 
         public float PosicionDelantera;
 
-
         int indiceCasa;
         int vidasPrev;
 
@@ -596,8 +595,8 @@ namespace PerPixelCollision_DORROREN
                             indiceImpacto = (x - rectangleB.Left) + (y - rectangleB.Top) * rectangleB.Width;
                             // Each of the 17 patterns makes 10 passes. Patterns 0 to 7 clear
                             // pixels on the same row, left or right of the hit, some at a random
-                            // offset of 0 to 9. Patterns 8 to 16 go one row further down or up on each
-                            // pass, so the crater reaches about 10 rows around the impact.
+                            // offset of 0 to 9. Patterns 8 to 16 go one row further down or up on
+                            // each pass, so the crater reaches about 10 rows around the impact.
                             for (int contador = 0; contador < 17; contador++)
                             {
                                 for (int contador2 = 0; contador2 < 10; contador2++)
